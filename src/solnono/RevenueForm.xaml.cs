@@ -1,0 +1,36 @@
+using System;
+using Xamarin.Essentials;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace solnono
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class RevenueForm : ContentPage
+    {
+        public int CompanyId { get; set; }
+        public Guid UserId { get; set; }
+        public RevenueForm()
+        {
+            InitializeComponent();
+
+            var id = Preferences.Get("CompanyId", "4");
+            CompanyId = int.Parse(id.ToString());
+            var userid = "UserId";
+            var id2 = Guid.Empty;
+            var token = Preferences.Get(userid, id2.ToString());
+            UserId = Guid.Parse(token);
+
+            myWebView.Source = string.Format("https://pms.example/pms/iOS/MarketRevenue?userId={0}&companyId={1}", UserId.ToString(), CompanyId.ToString());
+        }
+        void myWebView_Navigated(object sender, WebNavigatedEventArgs e)
+        {
+            lblLoading.IsVisible = false;
+        }
+
+        void myWebView_Navigating(object sender, WebNavigatingEventArgs e)
+        {
+            lblLoading.IsVisible = true;
+        }
+    }
+}

@@ -1,0 +1,90 @@
+using solnono.Interface;
+using solnono.Model;
+using Newtonsoft.Json;
+using System;
+using System.Collections.ObjectModel;
+using System.Net.Http;
+using System.Threading.Tasks;
+
+namespace solnono.Service
+{
+    public class BookingDataService
+    {
+        private HttpClient httpClient;
+
+        public BookingDataService()
+        {
+            httpClient = new HttpClient();
+        }
+
+        public async Task<BaseResponse> SaveCharges(ObservableCollection<ServiceChargeDTO> charges)
+        {
+            var Url = "https://pms.example/pms/api/BookingServiceCharge";
+            httpClient.BaseAddress = new Uri(Url);
+            httpClient.DefaultRequestHeaders.Accept.Clear();
+            httpClient.DefaultRequestHeaders.Accept.Add(new System.Net.Http.Headers.MediaTypeWithQualityHeaderValue("application/json"));
+            HttpContent content = new StringContent(JsonConvert.SerializeObject(charges), System.Text.Encoding.UTF8, "application/json");
+            HttpResponseMessage response = await httpClient.PostAsync(Url, content);
+            if (response.IsSuccessStatusCode)
+            {
+                return JsonConvert.DeserializeObject<BaseResponse>(await response.Content.ReadAsStringAsync());
+            }
+            return new BaseResponse { success = false, errorMessage = response.ReasonPhrase };
+        }
+
+        public async Task<BaseResponse> UpdateStatus(BookingStatusDTO booking)
+        {
+            var Url = "https://pms.example/pms/api/BookingRoomStatus";
+            httpClient.BaseAddress = new Uri(Url);
+            httpClient.DefaultRequestHeaders.Accept.Clear();
+            httpClient.DefaultRequestHeaders.Accept.Add(new System.Net.Http.Headers.MediaTypeWithQualityHeaderValue("application/json"));
+            HttpContent content = new StringContent(JsonConvert.SerializeObject(booking), System.Text.Encoding.UTF8, "application/json");
+            HttpResponseMessage response = await httpClient.PostAsync(Url, content);
+            if (response.IsSuccessStatusCode)
+            {
+                return JsonConvert.DeserializeObject<BaseResponse>(await response.Content.ReadAsStringAsync());
+            }
+            return new BaseResponse { success = false, errorMessage = response.ReasonPhrase };
+        }
+
+        public async Task<BaseResponse> Put(BookingDTO booking)
+        {
+            var Url = string.Format("https://pms.example/pms/api/BookingRoom?bookingRoomId={0}", booking.bookingId);
+            httpClient.BaseAddress = new Uri(Url);
+            httpClient.DefaultRequestHeaders.Accept.Clear();
+            httpClient.DefaultRequestHeaders.Accept.Add(new System.Net.Http.Headers.MediaTypeWithQualityHeaderValue("application/json"));
+            HttpContent content = new StringContent(JsonConvert.SerializeObject(booking), System.Text.Encoding.UTF8, "application/json");
+            HttpResponseMessage response = await httpClient.PutAsync(Url, content);
+            if (response.IsSuccessStatusCode)
+            {
+                return JsonConvert.DeserializeObject<BaseResponse>(await response.Content.ReadAsStringAsync());
+            }
+            return new BaseResponse { success = false, errorMessage = response.ReasonPhrase };
+        }
+
+        public async Task< BookingDTO> GetBookingById(Guid bookingRoomId)
+        {
+            var url = String.Format("https://pms.example/pms/api/BookingRoom?bookingRoomId={0}", bookingRoomId);
+            var item = new BookingDTO();
+            Uri uri = new Uri(url);
+            try
+            {
+                HttpResponseMessage response = await httpClient.GetAsync(uri);
+                if (response.IsSuccessStatusCode)
+                {
+                    item = JsonConvert.DeserializeObject<BookingDTO>(await response.Content.ReadAsStringAsync());
+                    foreach (ChargeDTO charge in item.charges)
+                    {
+                        item.Items.Add(charge);
+                    }
+                    return item;
+                }
+            }
+            catch (Exception ex)
+            {
+                throw new Exception(ex.Message);
+            }
+            return null;
+        }
+    }
+}

@@ -1,0 +1,92 @@
+using solnono.Interface;
+using solnono.Model;
+using Newtonsoft.Json;
+using System;
+using System.Net.Http;
+using System.Threading.Tasks;
+
+namespace solnono.Service
+{
+    public class ChargeDataService
+    {
+        private HttpClient httpClient;
+
+        public ChargeDataService()
+        {
+            httpClient = new HttpClient();
+        }
+
+        public async Task<BaseResponse> Put(ServiceChargeDTO charge)
+        {
+            var Url = string.Format("https://pms.example/pms/api/BookingServiceCharge?chargeId={0}", charge.chargeId);
+            httpClient.BaseAddress = new Uri(Url);
+            httpClient.DefaultRequestHeaders.Accept.Clear();
+            httpClient.DefaultRequestHeaders.Accept.Add(new System.Net.Http.Headers.MediaTypeWithQualityHeaderValue("application/json"));
+            HttpContent content = new StringContent(JsonConvert.SerializeObject(charge), System.Text.Encoding.UTF8, "application/json");
+            HttpResponseMessage response = await httpClient.PutAsync(Url, content);
+            if (response.IsSuccessStatusCode)
+            {
+                return JsonConvert.DeserializeObject<BaseResponse>(await response.Content.ReadAsStringAsync());
+            }
+            return new BaseResponse { success = false, errorMessage = response.ReasonPhrase };
+        }
+
+        public async Task<BaseResponse> DeleteRoomCharge(ServiceChargeDTO charge)
+        {
+            var Url = string.Format("https://pms.example/pms/api/BookingRoomCharge?chargeId={0}&userId={1}&companyId={2}", charge.chargeId.ToString(), charge.userId.ToString(),charge.companyId);
+            httpClient.BaseAddress = new Uri(Url);
+            httpClient.DefaultRequestHeaders.Accept.Clear();
+            httpClient.DefaultRequestHeaders.Accept.Add(new System.Net.Http.Headers.MediaTypeWithQualityHeaderValue("application/json"));
+            HttpResponseMessage response = await httpClient.DeleteAsync(Url);
+            if (response.IsSuccessStatusCode)
+            {
+                return JsonConvert.DeserializeObject<BaseResponse>(await response.Content.ReadAsStringAsync());
+            }
+            return new BaseResponse { success = false, errorMessage = response.ReasonPhrase };
+        }
+
+        public async Task<BaseResponse> PostRoomCharge(AddRoomChargeDTO charge)
+        {
+            var Url = "https://pms.example/pms/api/BookingRoomCharge";
+            httpClient.BaseAddress = new Uri(Url);
+            httpClient.DefaultRequestHeaders.Accept.Clear();
+            httpClient.DefaultRequestHeaders.Accept.Add(new System.Net.Http.Headers.MediaTypeWithQualityHeaderValue("application/json"));
+            HttpContent content = new StringContent(JsonConvert.SerializeObject(charge), System.Text.Encoding.UTF8, "application/json");
+            HttpResponseMessage response = await httpClient.PostAsync(Url, content);
+            if (response.IsSuccessStatusCode)
+            {
+                return JsonConvert.DeserializeObject<BaseResponse>(await response.Content.ReadAsStringAsync());
+            }
+            return new BaseResponse { success = false, errorMessage = response.ReasonPhrase };
+        }
+
+        public async Task<BaseResponse> DeleteServiceCharge(ServiceChargeDTO charge)
+        {
+            var Url = string.Format("https://pms.example/pms/api/BookingServiceCharge?chargeId={0}&userId={1}&companyId={2}", charge.chargeId.ToString(), charge.userId.ToString(),charge.companyId);
+            httpClient.BaseAddress = new Uri(Url);
+            httpClient.DefaultRequestHeaders.Accept.Clear();
+            httpClient.DefaultRequestHeaders.Accept.Add(new System.Net.Http.Headers.MediaTypeWithQualityHeaderValue("application/json"));
+            HttpResponseMessage response = await httpClient.DeleteAsync(Url);
+            if (response.IsSuccessStatusCode)
+            {
+                return JsonConvert.DeserializeObject<BaseResponse>(await response.Content.ReadAsStringAsync());
+            }
+            return new BaseResponse { success = false, errorMessage = response.ReasonPhrase };
+        }
+
+        public async Task<BaseResponse> Update(ServiceChargeDTO charge)
+        {
+            var Url = String.Format("https://pms.example/pms/api/BookingServiceCharge/{0}", charge.chargeId.ToString());
+            httpClient.BaseAddress = new Uri(Url);
+            httpClient.DefaultRequestHeaders.Accept.Clear();
+            httpClient.DefaultRequestHeaders.Accept.Add(new System.Net.Http.Headers.MediaTypeWithQualityHeaderValue("application/json"));
+            HttpContent content = new StringContent(JsonConvert.SerializeObject(charge), System.Text.Encoding.UTF8, "application/json");
+            HttpResponseMessage response = await httpClient.PutAsync(Url, content);
+            if (response.IsSuccessStatusCode)
+            {
+                return JsonConvert.DeserializeObject<BaseResponse>(await response.Content.ReadAsStringAsync());
+            }
+            return new BaseResponse { success = false, errorMessage = response.ReasonPhrase };
+        }
+    }
+}

@@ -1,0 +1,37 @@
+using System;
+using Microcharts;
+using Newtonsoft.Json;
+using SkiaSharp;
+using Xamarin.Essentials;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace solnono 
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class BookingDiagram : ContentPage
+    {
+        public int CompanyId { get; set; }
+        public Guid UserId { set; get; }
+        public BookingDiagram()
+        {
+            InitializeComponent();
+            var lstOptionID = Preferences.Get(nameof(CompanyId), "4");
+            CompanyId = int.Parse(lstOptionID.ToString());
+            UserId = Guid.Parse(Preferences.Get("UserId", Guid.Empty.ToString()));
+            myWebView.Source = string.Format("https://pms-host.example/pms/iOS/MyBookingList?userId={0}&comId={1}", UserId.ToString(), CompanyId.ToString());
+
+        }
+        void myWebView_Navigated(object sender, WebNavigatedEventArgs e)
+        {
+
+            lblLoading.IsVisible = false;
+        }
+        void myWebView_Navigating(object sender, WebNavigatingEventArgs e)
+        {
+            // Show loading message
+            lblLoading.IsVisible = true;
+
+        }
+    }
+}
