@@ -4,7 +4,6 @@ using Xamarin.Forms.Xaml;
 using solnono.Data;
 using solnono.Service;
 using System.Collections.Generic;
-using solnono.ShareClass;
 using solnono.ObjectModel.Permission;
 using System.Reflection;
 using Xamarin.Essentials;

@@ -21,7 +21,7 @@ namespace solnono
             var token = Preferences.Get(userid, id2.ToString());
             UserId = Guid.Parse(token);
 
-            myWebView.Source = string.Format("https://pms.example/pms/iOS/MarketRevenue?userId={0}&companyId={1}", UserId.ToString(), CompanyId.ToString());
+            myWebView.Source = string.Format(Contants.BaseUrl + "/iOS/MarketRevenue?userId={0}&companyId={1}", UserId.ToString(), CompanyId.ToString());
         }
         void myWebView_Navigated(object sender, WebNavigatedEventArgs e)
         {

@@ -1,4 +1,3 @@
-using solnono.Http;
 using solnono.ViewModel;
 using System;
 using System.Net.Http;
@@ -41,6 +40,14 @@ namespace solnono
             if (vm.SelectedRoom == null)
             {
                 await DisplayAlert("Warning", "Please select an avilable room", "OK");
+            }
+            else
+            {
+                var res = await vm.ChangeRoom();
+                if (res.success)
+                    await Navigation.PopToRootAsync();
+                else
+                    await DisplayAlert("Warning", res.errorMessage, "OK");
             }
         }
     }

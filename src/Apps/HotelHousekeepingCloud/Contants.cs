@@ -2,6 +2,10 @@ namespace solnono
 {
     public class Contants
     {
+        //server
+        public static string BaseUrl = "https://pms.example/pms";
+        public static string HostUrl = "https://pms-host.example/pms";
+
         //notification
         public const string ListenConnectionString = "Endpoint=sb://your-namespace.servicebus.windows.net/;SharedAccessKeyName=DefaultListenSharedAccessSignature;SharedAccessKey=<your-shared-access-key>";
 

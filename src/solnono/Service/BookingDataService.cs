@@ -2,6 +2,7 @@ using solnono.Interface;
 using solnono.Model;
 using Newtonsoft.Json;
 using System;
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Net.Http;
 using System.Threading.Tasks;
@@ -19,7 +20,7 @@ namespace solnono.Service
 
         public async Task<BaseResponse> SaveCharges(ObservableCollection<ServiceChargeDTO> charges)
         {
-            var Url = "https://pms.example/pms/api/BookingServiceCharge";
+            var Url = Contants.BaseUrl + "/api/BookingServiceCharge";
             httpClient.BaseAddress = new Uri(Url);
             httpClient.DefaultRequestHeaders.Accept.Clear();
             httpClient.DefaultRequestHeaders.Accept.Add(new System.Net.Http.Headers.MediaTypeWithQualityHeaderValue("application/json"));
@@ -34,7 +35,22 @@ namespace solnono.Service
 
         public async Task<BaseResponse> UpdateStatus(BookingStatusDTO booking)
         {
-            var Url = "https://pms.example/pms/api/BookingRoomStatus";
+            var Url = Contants.BaseUrl + "/api/BookingRoomStatus";
+            httpClient.BaseAddress = new Uri(Url);
+            httpClient.DefaultRequestHeaders.Accept.Clear();
+            httpClient.DefaultRequestHeaders.Accept.Add(new System.Net.Http.Headers.MediaTypeWithQualityHeaderValue("application/json"));
+            HttpContent content = new StringContent(JsonConvert.SerializeObject(booking), System.Text.Encoding.UTF8, "application/json");
+            HttpResponseMessage response = await httpClient.PostAsync(Url, content);
+            if (response.IsSuccessStatusCode)
+            {
+                return JsonConvert.DeserializeObject<BaseResponse>(await response.Content.ReadAsStringAsync());
+            }
+            return new BaseResponse { success = false, errorMessage = response.ReasonPhrase };
+        }
+
+        public async Task<BaseResponse> ChangeRoom(ChangeRoomDTO booking)
+        {
+            var Url = Contants.BaseUrl + "/api/ChangeRoom";
             httpClient.BaseAddress = new Uri(Url);
             httpClient.DefaultRequestHeaders.Accept.Clear();
             httpClient.DefaultRequestHeaders.Accept.Add(new System.Net.Http.Headers.MediaTypeWithQualityHeaderValue("application/json"));
@@ -49,7 +65,7 @@ namespace solnono.Service
 
         public async Task<BaseResponse> Put(BookingDTO booking)
         {
-            var Url = string.Format("https://pms.example/pms/api/BookingRoom?bookingRoomId={0}", booking.bookingId);
+            var Url = string.Format(Contants.BaseUrl + "/api/BookingRoom?bookingRoomId={0}", booking.bookingId);
             httpClient.BaseAddress = new Uri(Url);
             httpClient.DefaultRequestHeaders.Accept.Clear();
             httpClient.DefaultRequestHeaders.Accept.Add(new System.Net.Http.Headers.MediaTypeWithQualityHeaderValue("application/json"));
@@ -64,7 +80,7 @@ namespace solnono.Service
 
         public async Task< BookingDTO> GetBookingById(Guid bookingRoomId)
         {
-            var url = String.Format("https://pms.example/pms/api/BookingRoom?bookingRoomId={0}", bookingRoomId);
+            var url = String.Format(Contants.BaseUrl + "/api/BookingRoom?bookingRoomId={0}", bookingRoomId);
             var item = new BookingDTO();
             Uri uri = new Uri(url);
             try
@@ -85,6 +101,17 @@ namespace solnono.Service
                 throw new Exception(ex.Message);
             }
             return null;
+        }
+
+        public async Task<IEnumerable<SourceDTO>> GetSources(int companyId)
+        {
+            var url = String.Format(Contants.BaseUrl + "/api/Source?companyId={0}", companyId);
+            HttpResponseMessage response = await httpClient.GetAsync(new Uri(url));
+            if (response.IsSuccessStatusCode)
+            {
+                return JsonConvert.DeserializeObject<ObservableCollection<SourceDTO>>(await response.Content.ReadAsStringAsync());
+            }
+            return new ObservableCollection<SourceDTO>();
         }
     }
 }

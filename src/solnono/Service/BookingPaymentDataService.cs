@@ -2,6 +2,8 @@ using solnono.Interface;
 using solnono.Model;
 using Newtonsoft.Json;
 using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.Net.Http;
 using System.Threading.Tasks;
 
@@ -18,7 +20,7 @@ namespace solnono.Service
 
         public async Task<BaseResponse> AddPayment(PaymentDTO payment)
         {
-            var Url = string.Format("https://pms.example/pms/api/BookingRoomPayment");
+            var Url = string.Format(Contants.BaseUrl + "/api/BookingRoomPayment");
             httpClient.BaseAddress = new Uri(Url);
             httpClient.DefaultRequestHeaders.Accept.Clear();
             httpClient.DefaultRequestHeaders.Accept.Add(new System.Net.Http.Headers.MediaTypeWithQualityHeaderValue("application/json"));
@@ -33,7 +35,7 @@ namespace solnono.Service
 
         public async Task<PaymentDTO> GetItemById(Guid paymentId)
         {
-            var url = String.Format("https://pms.example/pms/api/BookingRoomPayment?paymentId={0}", paymentId);
+            var url = String.Format(Contants.BaseUrl + "/api/BookingRoomPayment?paymentId={0}", paymentId);
             Uri uri = new Uri(url);
             try
             {
@@ -52,7 +54,7 @@ namespace solnono.Service
 
         public async Task<BaseResponse> DeletePayment(Guid paymentId, int comId, Guid userId)
         {
-            var Url = string.Format("https://pms.example/pms/api/BookingRoomPayment?paymentId={0}&userId={1}&companyId={2}", paymentId.ToString(), userId.ToString(),comId.ToString());
+            var Url = string.Format(Contants.BaseUrl + "/api/BookingRoomPayment?paymentId={0}&userId={1}&companyId={2}", paymentId.ToString(), userId.ToString(),comId.ToString());
             httpClient.BaseAddress = new Uri(Url);
             httpClient.DefaultRequestHeaders.Accept.Clear();
             httpClient.DefaultRequestHeaders.Accept.Add(new System.Net.Http.Headers.MediaTypeWithQualityHeaderValue("application/json"));
@@ -62,6 +64,17 @@ namespace solnono.Service
                 return JsonConvert.DeserializeObject<BaseResponse>(await response.Content.ReadAsStringAsync());
             }
             return new BaseResponse { success = false, errorMessage = response.ReasonPhrase };
+        }
+
+        public async Task<IEnumerable<PaymentTypeDTO>> GetPaymentTypes(int companyId)
+        {
+            var url = String.Format(Contants.BaseUrl + "/api/PaymentType?companyId={0}", companyId);
+            HttpResponseMessage response = await httpClient.GetAsync(new Uri(url));
+            if (response.IsSuccessStatusCode)
+            {
+                return JsonConvert.DeserializeObject<ObservableCollection<PaymentTypeDTO>>(await response.Content.ReadAsStringAsync());
+            }
+            return new ObservableCollection<PaymentTypeDTO>();
         }
     }
 }

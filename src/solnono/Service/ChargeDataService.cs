@@ -2,6 +2,8 @@ using solnono.Interface;
 using solnono.Model;
 using Newtonsoft.Json;
 using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.Net.Http;
 using System.Threading.Tasks;
 
@@ -18,7 +20,7 @@ namespace solnono.Service
 
         public async Task<BaseResponse> Put(ServiceChargeDTO charge)
         {
-            var Url = string.Format("https://pms.example/pms/api/BookingServiceCharge?chargeId={0}", charge.chargeId);
+            var Url = string.Format(Contants.BaseUrl + "/api/BookingServiceCharge?chargeId={0}", charge.chargeId);
             httpClient.BaseAddress = new Uri(Url);
             httpClient.DefaultRequestHeaders.Accept.Clear();
             httpClient.DefaultRequestHeaders.Accept.Add(new System.Net.Http.Headers.MediaTypeWithQualityHeaderValue("application/json"));
@@ -33,7 +35,7 @@ namespace solnono.Service
 
         public async Task<BaseResponse> DeleteRoomCharge(ServiceChargeDTO charge)
         {
-            var Url = string.Format("https://pms.example/pms/api/BookingRoomCharge?chargeId={0}&userId={1}&companyId={2}", charge.chargeId.ToString(), charge.userId.ToString(),charge.companyId);
+            var Url = string.Format(Contants.BaseUrl + "/api/BookingRoomCharge?chargeId={0}&userId={1}&companyId={2}", charge.chargeId.ToString(), charge.userId.ToString(),charge.companyId);
             httpClient.BaseAddress = new Uri(Url);
             httpClient.DefaultRequestHeaders.Accept.Clear();
             httpClient.DefaultRequestHeaders.Accept.Add(new System.Net.Http.Headers.MediaTypeWithQualityHeaderValue("application/json"));
@@ -47,7 +49,7 @@ namespace solnono.Service
 
         public async Task<BaseResponse> PostRoomCharge(AddRoomChargeDTO charge)
         {
-            var Url = "https://pms.example/pms/api/BookingRoomCharge";
+            var Url = Contants.BaseUrl + "/api/BookingRoomCharge";
             httpClient.BaseAddress = new Uri(Url);
             httpClient.DefaultRequestHeaders.Accept.Clear();
             httpClient.DefaultRequestHeaders.Accept.Add(new System.Net.Http.Headers.MediaTypeWithQualityHeaderValue("application/json"));
@@ -62,7 +64,7 @@ namespace solnono.Service
 
         public async Task<BaseResponse> DeleteServiceCharge(ServiceChargeDTO charge)
         {
-            var Url = string.Format("https://pms.example/pms/api/BookingServiceCharge?chargeId={0}&userId={1}&companyId={2}", charge.chargeId.ToString(), charge.userId.ToString(),charge.companyId);
+            var Url = string.Format(Contants.BaseUrl + "/api/BookingServiceCharge?chargeId={0}&userId={1}&companyId={2}", charge.chargeId.ToString(), charge.userId.ToString(),charge.companyId);
             httpClient.BaseAddress = new Uri(Url);
             httpClient.DefaultRequestHeaders.Accept.Clear();
             httpClient.DefaultRequestHeaders.Accept.Add(new System.Net.Http.Headers.MediaTypeWithQualityHeaderValue("application/json"));
@@ -76,7 +78,7 @@ namespace solnono.Service
 
         public async Task<BaseResponse> Update(ServiceChargeDTO charge)
         {
-            var Url = String.Format("https://pms.example/pms/api/BookingServiceCharge/{0}", charge.chargeId.ToString());
+            var Url = String.Format(Contants.BaseUrl + "/api/BookingServiceCharge/{0}", charge.chargeId.ToString());
             httpClient.BaseAddress = new Uri(Url);
             httpClient.DefaultRequestHeaders.Accept.Clear();
             httpClient.DefaultRequestHeaders.Accept.Add(new System.Net.Http.Headers.MediaTypeWithQualityHeaderValue("application/json"));
@@ -87,6 +89,17 @@ namespace solnono.Service
                 return JsonConvert.DeserializeObject<BaseResponse>(await response.Content.ReadAsStringAsync());
             }
             return new BaseResponse { success = false, errorMessage = response.ReasonPhrase };
+        }
+
+        public async Task<IEnumerable<ProductDTO>> GetProducts(int companyId)
+        {
+            var url = String.Format(Contants.BaseUrl + "/api/Product?companyId={0}", companyId);
+            HttpResponseMessage response = await httpClient.GetAsync(new Uri(url));
+            if (response.IsSuccessStatusCode)
+            {
+                return JsonConvert.DeserializeObject<ObservableCollection<ProductDTO>>(await response.Content.ReadAsStringAsync());
+            }
+            return new ObservableCollection<ProductDTO>();
         }
     }
 }

@@ -20,7 +20,7 @@ namespace solnono.Service
 
         public async Task<IEnumerable<FORoomDTO>> GetItemsByComIdAsync(int companyId, int sortType)
         {
-            var url = String.Format("https://pms.example/pms/api/FrontOffice?companyId={0}&sortType={1}", companyId, sortType);
+            var url = String.Format(Contants.BaseUrl + "/api/FrontOffice?companyId={0}&sortType={1}", companyId, sortType);
             Uri uri = new Uri(url);
             try
             {
@@ -34,6 +34,17 @@ namespace solnono.Service
             {
             }
             return null;
+        }
+
+        public async Task<IEnumerable<RoomDTO>> GetAvaiRooms(int companyId, DateTime arrival, DateTime departure)
+        {
+            var url = String.Format(Contants.BaseUrl + "/api/AvailableRoom?companyId={0}&arrival={1:yyyy-MM-dd}&departure={2:yyyy-MM-dd}", companyId, arrival, departure);
+            HttpResponseMessage response = await httpClient.GetAsync(new Uri(url));
+            if (response.IsSuccessStatusCode)
+            {
+                return JsonConvert.DeserializeObject<ObservableCollection<RoomDTO>>(await response.Content.ReadAsStringAsync());
+            }
+            return new ObservableCollection<RoomDTO>();
         }
     }
 }

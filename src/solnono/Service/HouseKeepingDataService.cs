@@ -17,7 +17,7 @@ namespace solnono.Service
 
         public async Task<BaseResponse> UpdateStatus(ChangeRoomStatusDTO roomStatus)
         {
-            var Url = "https://pms.example/pms/api/HouseKeeping";
+            var Url = Contants.BaseUrl + "/api/HouseKeeping";
             httpClient.BaseAddress = new Uri(Url);
             httpClient.DefaultRequestHeaders.Accept.Clear();
             httpClient.DefaultRequestHeaders.Accept.Add(new System.Net.Http.Headers.MediaTypeWithQualityHeaderValue("application/json"));

@@ -17,7 +17,7 @@ namespace solnono.Service
 
         public async Task<LoginDTO> Login(string userName, string password)
         {
-            var Url = "https://pms.example/pms/api/Login";
+            var Url = Contants.BaseUrl + "/api/Login";
             UserDTO user = new UserDTO();
             user.userName = userName;
             user.password = password;

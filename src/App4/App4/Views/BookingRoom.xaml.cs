@@ -172,7 +172,7 @@ namespace solnono
             {
                 await Navigation.PopToRootAsync();
             }
-            else if(action == AppResources.Payment)
+            else if(action == AppResources.Payment || action == AppResources.Deposit)
             {
                 double balance = 0;
                 balance = this.vm.BookingRoom.Balance;

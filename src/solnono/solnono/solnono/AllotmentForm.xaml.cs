@@ -19,7 +19,7 @@ namespace solnono
             var lstOptionID = Preferences.Get(nameof(CompanyId), "4");
             CompanyId = int.Parse(lstOptionID.ToString());
             UserId = Guid.Parse(Preferences.Get("UserId", Guid.Empty.ToString()));
-            myWebView.Source = string.Format("https://pms-host.example/pms/iOS/Cong-suat-phong-new?userId={0}&companyId={1}", UserId.ToString(), CompanyId.ToString());
+            myWebView.Source = string.Format(Contants.HostUrl + "/iOS/Cong-suat-phong-new?userId={0}&companyId={1}", UserId.ToString(), CompanyId.ToString());
 
         }
         void myWebView_Navigated(object sender, WebNavigatedEventArgs e)

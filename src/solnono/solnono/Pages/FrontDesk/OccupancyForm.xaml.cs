@@ -17,7 +17,7 @@ namespace solnono
             CompanyId = Int32.Parse(comId.ToString());
             var userID = Preferences.Get("UserId", Guid.Empty.ToString());
             UserId = Guid.Parse(userID);
-            myWebView.Source = String.Format("https://pms.example/pms/iOS/Cong-suat-phong-new?userId={0}&companyId={1}", UserId.ToString(), CompanyId.ToString());
+            myWebView.Source = String.Format(Contants.BaseUrl + "/iOS/Cong-suat-phong-new?userId={0}&companyId={1}", UserId.ToString(), CompanyId.ToString());
         }
 
         private void myWebView_Navigated(object sender, WebNavigatedEventArgs e)

@@ -1,0 +1,7 @@
+namespace solnono.Interface
+{
+    public interface INotificationService
+    {
+        void TagForNotification();
+    }
+}
