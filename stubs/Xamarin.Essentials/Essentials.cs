@@ -36,7 +36,6 @@ namespace Xamarin.Essentials
         static Store Store => new Store("preferences");
 
         public static string Get(string key, string defaultValue) => Store.Get(key) ?? defaultValue;
-        public static bool Get(string key, bool defaultValue) => bool.TryParse(Store.Get(key), out var v) ? v : defaultValue;
         public static void Set(string key, string value) => Store.Set(key, value);
         public static void Set(string key, bool value) => Store.Set(key, value.ToString());
         public static bool ContainsKey(string key) => Store.Get(key) != null;

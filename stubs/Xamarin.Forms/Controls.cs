@@ -28,8 +28,7 @@ namespace Xamarin.Forms
         public ResourceDictionary Resources { get => Get<ResourceDictionary>(); set => SetValue(value); }
         public event EventHandler SizeChanged;
         public void SendSizeChanged() => SizeChanged?.Invoke(this, EventArgs.Empty);
-        public bool IsFocused { get; private set; }
-        public bool Focus() => IsFocused = true;
+        public bool Focus() => true;
     }
 
     public class View : VisualElement { }
@@ -112,7 +111,7 @@ namespace Xamarin.Forms
         public string Text
         {
             get => Get<string>();
-            set { var old = Text; if (SetValue(value)) TextChanged?.Invoke(this, new TextChangedEventArgs(old, value)); }
+            set { if (SetValue(value)) TextChanged?.Invoke(this, new TextChangedEventArgs()); }
         }
         public event EventHandler<TextChangedEventArgs> TextChanged;
     }
@@ -121,7 +120,6 @@ namespace Xamarin.Forms
     {
         public bool IsPassword { get => Get<bool>(); set => SetValue(value); }
         public event EventHandler Completed;
-        public void SendCompleted() => Completed?.Invoke(this, EventArgs.Empty);
     }
 
     public class Editor : InputView { }
@@ -138,19 +136,16 @@ namespace Xamarin.Forms
             get => Get<object>();
             set { if (SetValue(value)) SelectedIndexChanged?.Invoke(this, EventArgs.Empty); }
         }
-        public int SelectedIndex => ItemsSource?.IndexOf(SelectedItem) ?? -1;
         public event EventHandler SelectedIndexChanged;
         public string Display(object item) => (ItemDisplayBinding as Binding)?.Evaluate(item)?.ToString() ?? item?.ToString();
     }
 
     public class DatePicker : View
     {
-        public string Format { get => Get<string>(); set => SetValue(value); }
-        public DateTime MinimumDate { get => Get<DateTime>(); set => SetValue(value); }
         public DateTime Date
         {
             get => Get(DateTime.Today);
-            set { var old = Date; if (SetValue(value)) DateSelected?.Invoke(this, new DateChangedEventArgs(old, value)); }
+            set { if (SetValue(value)) DateSelected?.Invoke(this, new DateChangedEventArgs()); }
         }
         public event EventHandler<DateChangedEventArgs> DateSelected;
     }
@@ -158,11 +153,10 @@ namespace Xamarin.Forms
     public class Stepper : View
     {
         public double Maximum { get => Get(100.0); set => SetValue(value); }
-        public double Increment { get => Get(1.0); set => SetValue(value); }
         public double Value
         {
             get => Get<double>();
-            set { var old = Value; if (SetValue(Math.Max(0, Math.Min(Maximum, value)))) ValueChanged?.Invoke(this, new ValueChangedEventArgs(old, Value)); }
+            set { if (SetValue(Math.Max(0, Math.Min(Maximum, value)))) ValueChanged?.Invoke(this, new ValueChangedEventArgs(Value)); }
         }
         public event EventHandler<ValueChangedEventArgs> ValueChanged;
     }
@@ -191,7 +185,7 @@ namespace Xamarin.Forms
         public void NotifyRowTapped(object item)
         {
             SelectedItem = item;
-            ItemTapped?.Invoke(this, new ItemTappedEventArgs(null, item));
+            ItemTapped?.Invoke(this, new ItemTappedEventArgs(item));
         }
     }
 
@@ -201,12 +195,7 @@ namespace Xamarin.Forms
         public override object SelectedItem
         {
             get => Get<object>();
-            set
-            {
-                var old = SelectedItem;
-                if (SetValue(value))
-                    SelectionChanged?.Invoke(this, new SelectionChangedEventArgs(old == null ? new object[0] : new[] { old }, value == null ? new object[0] : new[] { value }));
-            }
+            set { if (SetValue(value)) SelectionChanged?.Invoke(this, new SelectionChangedEventArgs(value == null ? new object[0] : new[] { value })); }
         }
         public event EventHandler<SelectionChangedEventArgs> SelectionChanged;
     }
@@ -259,10 +248,10 @@ namespace Xamarin.Forms
         {
             var url = (Source as UrlWebViewSource)?.Url;
             if (url == null) return;
-            Navigating?.Invoke(this, new WebNavigatingEventArgs(url));
+            Navigating?.Invoke(this, new WebNavigatingEventArgs());
             try { Text = await http.GetStringAsync(url); }
             catch (Exception e) { Text = e.Message; }
-            Navigated?.Invoke(this, new WebNavigatedEventArgs(url));
+            Navigated?.Invoke(this, new WebNavigatedEventArgs());
         }
     }
 
@@ -298,31 +287,23 @@ namespace Xamarin.Forms
         public override string ToString() => name;
     }
 
-    public class TextChangedEventArgs : EventArgs
-    {
-        public TextChangedEventArgs(string oldTextValue, string newTextValue) { OldTextValue = oldTextValue; NewTextValue = newTextValue; }
-        public string OldTextValue { get; }
-        public string NewTextValue { get; }
-    }
+    public class TextChangedEventArgs : EventArgs { }
+
+    public class DateChangedEventArgs : EventArgs { }
+
+    public class WebNavigatingEventArgs : EventArgs { }
+
+    public class WebNavigatedEventArgs : EventArgs { }
 
     public class ValueChangedEventArgs : EventArgs
     {
-        public ValueChangedEventArgs(double oldValue, double newValue) { OldValue = oldValue; NewValue = newValue; }
-        public double OldValue { get; }
+        public ValueChangedEventArgs(double newValue) { NewValue = newValue; }
         public double NewValue { get; }
-    }
-
-    public class DateChangedEventArgs : EventArgs
-    {
-        public DateChangedEventArgs(DateTime oldDate, DateTime newDate) { OldDate = oldDate; NewDate = newDate; }
-        public DateTime OldDate { get; }
-        public DateTime NewDate { get; }
     }
 
     public class ItemTappedEventArgs : EventArgs
     {
-        public ItemTappedEventArgs(object group, object item) { Group = group; Item = item; }
-        public object Group { get; }
+        public ItemTappedEventArgs(object item) { Item = item; }
         public object Item { get; }
     }
 
@@ -334,21 +315,8 @@ namespace Xamarin.Forms
 
     public class SelectionChangedEventArgs : EventArgs
     {
-        public SelectionChangedEventArgs(IReadOnlyList<object> previousSelection, IReadOnlyList<object> currentSelection) { PreviousSelection = previousSelection; CurrentSelection = currentSelection; }
-        public IReadOnlyList<object> PreviousSelection { get; }
+        public SelectionChangedEventArgs(IReadOnlyList<object> currentSelection) { CurrentSelection = currentSelection; }
         public IReadOnlyList<object> CurrentSelection { get; }
-    }
-
-    public class WebNavigatingEventArgs : EventArgs
-    {
-        public WebNavigatingEventArgs(string url) { Url = url; }
-        public string Url { get; }
-    }
-
-    public class WebNavigatedEventArgs : EventArgs
-    {
-        public WebNavigatedEventArgs(string url) { Url = url; }
-        public string Url { get; }
     }
 }
 

@@ -23,8 +23,6 @@ namespace Xamarin.Forms
 
     public class Binding : BindingBase
     {
-        public Binding() { }
-        public Binding(string path) { Path = path; }
         public string Path { get; set; }
         public object Source { get; set; }
 
@@ -189,12 +187,11 @@ namespace Xamarin.Forms
 
     public class Command : ICommand
     {
-        readonly Action<object> execute;
-        public Command(Action execute) { this.execute = o => execute(); }
-        public Command(Action<object> execute) { this.execute = execute; }
+        readonly Action execute;
+        public Command(Action execute) { this.execute = execute; }
         public event EventHandler CanExecuteChanged;
         public bool CanExecute(object parameter) => true;
-        public void Execute(object parameter) => execute(parameter);
+        public void Execute(object parameter) => execute();
     }
 
     /// <summary>One thread runs the app's work and continuations in order, and counts async-void operations.</summary>

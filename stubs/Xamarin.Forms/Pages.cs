@@ -105,8 +105,6 @@ namespace Xamarin.Forms
 
     public class Application : Element
     {
-        public static Application Current { get; private set; }
-        public Application() { Current = this; }
         public Page MainPage { get; set; }
     }
 
