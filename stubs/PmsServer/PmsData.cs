@@ -229,7 +229,6 @@ internal class PmsData
         return Ok();
     }
 
-    public PaymentDTO GetPayment(Guid id) => bookings.SelectMany(b => b.Payments).FirstOrDefault(p => p.PaymentId == id);
 
     public BaseResponse DeletePayment(Guid id) =>
         bookings.Sum(b => b.Payments.RemoveAll(p => p.PaymentId == id)) > 0 ? Ok() : No("Payment not found");

@@ -41,12 +41,10 @@ public static class PmsServerApp
         g.MapPut("api/BookingRoom", (Guid bookingRoomId, BookingDTO b) => { lock (d) return d.Put(bookingRoomId, b); });
         g.MapPost("api/BookingServiceCharge", ([FromBody] ServiceChargeDTO[] list) => { lock (d) return d.AddServiceCharges(list); });
         g.MapPut("api/BookingServiceCharge/{chargeId:guid}", (Guid chargeId, ServiceChargeDTO s) => { lock (d) return d.UpdateCharge(chargeId, s); });
-        g.MapPut("api/BookingServiceCharge", (Guid chargeId, ServiceChargeDTO s) => { lock (d) return d.UpdateCharge(chargeId, s); });
         g.MapDelete("api/BookingServiceCharge", (Guid chargeId) => { lock (d) return d.DeleteCharge(chargeId, false); });
         g.MapDelete("api/BookingRoomCharge", (Guid chargeId) => { lock (d) return d.DeleteCharge(chargeId, true); });
         g.MapPost("api/BookingRoomCharge", (AddRoomChargeDTO a) => { lock (d) return d.AddRoomCharge(a); });
         g.MapPost("api/BookingRoomPayment", (PaymentDTO p) => { lock (d) return d.AddPayment(p); });
-        g.MapGet("api/BookingRoomPayment", (Guid paymentId) => { lock (d) return Found(d.GetPayment(paymentId)); });
         g.MapDelete("api/BookingRoomPayment", (Guid paymentId) => { lock (d) return d.DeletePayment(paymentId); });
         g.MapGet("api/Product", () => d.Products);
         g.MapGet("api/PaymentType", () => d.PaymentTypes);

@@ -13,18 +13,14 @@ using System.Windows.Input;
 
 namespace Xamarin.Forms
 {
-    public enum BindingMode { Default, TwoWay, OneWay, OneWayToSource, OneTime }
-
     public abstract class BindingBase
     {
         public string StringFormat { get; set; }
-        public BindingMode Mode { get; set; }
     }
 
     public class Binding : BindingBase
     {
         public string Path { get; set; }
-        public object Source { get; set; }
 
         internal string[] Parts => string.IsNullOrEmpty(Path) || Path == "." ? new string[0] : Path.Split('.');
 
@@ -52,9 +48,9 @@ namespace Xamarin.Forms
             this.binding = binding;
         }
 
-        public bool TwoWay => binding.Mode == BindingMode.TwoWay || binding.Mode == BindingMode.Default && twoWayByDefault.Contains(target.GetType().Name + "." + property);
+        public bool TwoWay => twoWayByDefault.Contains(target.GetType().Name + "." + property);
 
-        object Source => binding.Source ?? target.BindingContext;
+        object Source => target.BindingContext;
 
         public void Apply()
         {

@@ -170,8 +170,7 @@ namespace Xamarin.Forms.Xaml
                 var equals = arg.IndexOf('=');
                 var key = equals < 0 ? "Path" : arg.Substring(0, equals).Trim();
                 var value = equals < 0 ? arg : arg.Substring(equals + 1).Trim();
-                if (key == "Mode") binding.Mode = (BindingMode)Enum.Parse(typeof(BindingMode), value);
-                else typeof(Binding).GetProperty(key).SetValue(binding, value);
+                typeof(Binding).GetProperty(key).SetValue(binding, value);
             }
             return binding;
         }
