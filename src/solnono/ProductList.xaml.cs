@@ -47,6 +47,25 @@ namespace solnono
 
         }
 
+        private void searchBar_TextChanged(object sender, TextChangedEventArgs e)
+        {
+            if (CopyItems.Count == 0)
+            {
+                foreach (var item in vm.Items)
+                {
+                    CopyItems.Add(item);
+                }
+            }
+            vm.Items.Clear();
+            foreach (var item in CopyItems)
+            {
+                if (string.IsNullOrEmpty(searchBar.Text) || item.Name.StartsWith(searchBar.Text))
+                {
+                    vm.Items.Add(item);
+                }
+            }
+        }
+
         private void MenuItem_Clicked(object sender, EventArgs e)
         {
 

@@ -85,6 +85,8 @@ namespace solnono.Phone
                     {
                         var (target, _) = Find(rest.Substring(0, i));
                         var text = i == rest.Length ? "" : rest.Substring(i + 1);
+                        if (target is Label label)
+                            target = Top.Descendants().OfType<Layout>().Select(l => l.Children).Where(c => c.Contains(label)).Select(c => c.ElementAtOrDefault(c.IndexOf(label) + 1)).FirstOrDefault();
                         if (target is Picker picker)
                             picker.SelectedItem = picker.ItemsSource?.Cast<object>().FirstOrDefault(o => picker.Display(o) == text) ?? throw new Exception("no item " + text);
                         else if (target is InputView) target.SetProperty("Text", text);
@@ -113,7 +115,7 @@ namespace solnono.Phone
             }
         }
 
-        /// <summary>The visible view, toolbar item or list row that a target names: its x:Name, or a visible text, placeholder, title or image name.</summary>
+        /// <summary>The visible view, toolbar item or list row that a target names: its x:Name, or a visible text, placeholder, title or image name (for type and pick, a Label names the view after it in its row).</summary>
         (BindableObject Target, object Item) Find(string target)
         {
             foreach (var toolbarItem in Top.ToolbarItems)

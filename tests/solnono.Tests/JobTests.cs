@@ -158,6 +158,32 @@ namespace solnono.Tests
         }
 
         [Fact]
+        public void BookingMenu_ChangesStatusAndRoom()
+        {
+            Login();
+            Detail("102");
+            Assert.Contains("(IndianRed) 102", Do("tap More.png", "tap Check In", "refresh"));
+            Detail("102");
+            Assert.Contains("(Gold) 102", Do("tap More.png", "tap Undo Check In", "refresh"));
+            Detail("102");
+            Assert.Contains("(Gold) 101", Do("tap More.png", "tap Change Room", "pick ddlRoom 101", "tap OK", "refresh"));
+            Detail("101");
+            Assert.Contains("(LightGreen) 101  Clean", Do("tap More.png", "tap Cancel Booking", "tap Yes", "refresh"));
+        }
+
+        [Fact]
+        public void ProductList_SearchesByName_PicksAndClears()
+        {
+            Login();
+            Detail("201");
+            var found = Do("tap MyAdd.png", "type searchBar Be");
+            Assert.Contains("- Beer", found);
+            Assert.DoesNotContain("Coca Cola", found);
+            Assert.Contains("<1 | 30,000>", Do("tap Beer"));
+            Assert.Contains("- Coca Cola", Do("type searchBar"));
+        }
+
+        [Fact]
         public void AddServiceCharges_OrderIsEditedAndSaved()
         {
             Login();
@@ -181,9 +207,9 @@ namespace solnono.Tests
             Detail("201");
             var edit = Do("tap Coca Cola", "tap Update");
             Assert.Contains("Coca Cola\nPrice  [Giá: 20000]\nQuantity  [Số lượng: 2]", edit);
-            var detail = Do("type Số lượng 5", "type Giá 30000", "tap Save");
+            var detail = Do("type Số lượng 5", "type Giá 30000", "type Comment cold", "tap Save");
             Assert.Contains("Total  950,000\nPaid  <500,000>\nBalance  450,000", detail);
-            Assert.Contains("150,000", Do("back", "refresh", "tap 201", "tap Detail"));
+            Assert.Contains("150,000 " + DateTime.Today.AddDays(-1).ToString("dd/MM") + "  201  Coca Cola  cold", Do("back", "refresh", "tap 201", "tap Detail"));
         }
 
         [Theory]

@@ -1,6 +1,7 @@
 using solnono.Model;
 using solnono.Service;
 using System;
+using System.Linq;
 using System.Threading.Tasks;
 using Xamarin.Essentials;
 
@@ -18,6 +19,7 @@ namespace solnono.ViewModel
             IsRunning = true;
             var booking = await new BookingDataService().GetBookingById(BookingRoomId);
             await GetRoomTypes(comId, SourceRoomTypeId);
+            SelectedRoomType = SelectedRoomType ?? RoomTypes.FirstOrDefault(o => o.roomTypeName == booking.roomType);
             AvaiRooms = await new FrontDeskDataService().GetAvaiRooms(comId, booking.arrival, booking.departure);
             await PopulateRooms();
             IsRunning = false;

@@ -212,6 +212,38 @@ namespace solnono
                     }
                 }
             }
+            else if (action == AppResources.CheckIn || action == AppResources.UndoCheckIn || action == AppResources.CancelBooking)
+            {
+                if (action == AppResources.CancelBooking && !await DisplayAlert("Alert", "Are you sure?", "Yes", "No"))
+                    return;
+                var service = new BookingDataService();
+                var request = new BookingStatusDTO();
+                request.BookingId = this.vm.BookingRoom.bookingId;
+                request.UserId = userId;
+                request.CompanyId = comId;
+                request.Status = action == AppResources.CheckIn ? 1 : action == AppResources.UndoCheckIn ? 0 : -1;
+
+                var res = await service.UpdateStatus(request);
+                if (res.success)
+                {
+                    await Navigation.PopToRootAsync();
+                }
+                else
+                {
+                    await DisplayAlert("Warning", res.errorMessage, "OK");
+                }
+            }
+            else if (action == AppResources.ChangeRoom)
+            {
+                var crVM = new ChangeRoomViewModel
+                {
+                    BookingRoomId = this.vm.BookingRoom.bookingId,
+                    SourceRoomId = this.vm.BookingRoom.roomId,
+                    comId = comId
+                };
+                crVM.GetAvaiRoom();
+                await Navigation.PushAsync(new ChangeRoom(crVM));
+            }
             else if (action == AppResources.PostRoomCharge)
             {
                 var service = new ChargeDataService();
