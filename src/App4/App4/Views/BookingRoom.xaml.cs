@@ -238,7 +238,6 @@ namespace solnono
                 var crVM = new ChangeRoomViewModel
                 {
                     BookingRoomId = this.vm.BookingRoom.bookingId,
-                    SourceRoomId = this.vm.BookingRoom.roomId,
                     comId = comId
                 };
                 crVM.GetAvaiRoom();
