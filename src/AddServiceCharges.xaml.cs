@@ -88,6 +88,7 @@ namespace solnono
 			{
 				var charge = new ChargeDTO();
 				charge.chargeId = item.chargeId;
+				charge.chargeType = 1;
 				charge.chargeDate = DateTime.Now.ToString("dd/MMM");
 				charge.name = item.ProductName;
 				charge.quantity = item.quantity;

@@ -184,6 +184,7 @@ namespace solnono
                     if (response == true)
                     {
                         await MyViewModel.RefreshItemsAsync(false);
+                        beginSearch = false;
                         if (!string.IsNullOrEmpty(searchBar.Text))
                         {
                             UpdateSearch(searchBar);
@@ -204,6 +205,7 @@ namespace solnono
                     if (response == true)
                     {
                         await MyViewModel.RefreshItemsAsync(false);
+                        beginSearch = false;
                         if (!string.IsNullOrEmpty(searchBar.Text))
                         {
                             UpdateSearch(searchBar);
@@ -280,6 +282,7 @@ namespace solnono
                     if (response.success == true)
                     {
                         await MyViewModel.RefreshItemsAsync(false);
+                        beginSearch = false;
                         if (!string.IsNullOrEmpty(searchBar.Text))
                         {
                             UpdateSearch(searchBar);
@@ -301,6 +304,7 @@ namespace solnono
                     if (response.success == true)
                     {
                         await MyViewModel.RefreshItemsAsync(false);
+                        beginSearch = false;
                         if (!string.IsNullOrEmpty(searchBar.Text))
                         {
                             UpdateSearch(searchBar);
@@ -325,6 +329,7 @@ namespace solnono
                         if (response.success == true)
                         {
                             await MyViewModel.RefreshItemsAsync(false);
+                            beginSearch = false;
                             if (!string.IsNullOrEmpty(searchBar.Text))
                             {
                                 UpdateSearch(searchBar);
@@ -343,6 +348,7 @@ namespace solnono
             if (disappear == false || NeedRefersh == true)
             {
                 await MyViewModel.RefreshItemsAsync(false);
+                beginSearch = false;
                 NeedRefersh = true;
                 if (!string.IsNullOrEmpty(searchBar.Text))
                 {
@@ -369,8 +375,8 @@ namespace solnono
             if (!string.IsNullOrEmpty(Lang))
             {
                 System.Globalization.CultureInfo.CurrentUICulture = new System.Globalization.CultureInfo(Lang);
-                action = await DisplayActionSheet("Menu", "Cancel", null, Resx.AppResources.BookingDiagram, Resx.AppResources.Occupancy, Resx.AppResources.Revenue, Resx.AppResources.LogOut);
             }
+            action = await DisplayActionSheet("Menu", "Cancel", null, Resx.AppResources.BookingDiagram, Resx.AppResources.Occupancy, Resx.AppResources.Revenue, Resx.AppResources.LogOut);
             if (action == Resx.AppResources.BookingDiagram)
             {
                 var bookingDiagram = new BookingDiagram();

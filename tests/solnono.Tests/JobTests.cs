@@ -64,6 +64,8 @@ namespace solnono.Tests
             Assert.Contains("203", found);
             Assert.DoesNotContain("101", found);
             Assert.Contains("101", Do("type searchBar"));
+            Assert.Contains("(LightGreen) 103  Clean", Do("type searchBar 10", "tap 103", "tap Post Clean"));
+            Assert.Contains("(LightGreen) 103  Clean", Do("type searchBar"));
         }
 
         [Theory]
@@ -295,12 +297,37 @@ namespace solnono.Tests
         [Fact]
         public void PagesNothingOpens_OpenByName()
         {
+            phone = new Device(folder);
+            Assert.Contains("[Booking Diagram] [Occupancy] [Revenue] [Log Out]", Do("open MainPage", "tap Front Desk", "tap More.png"));
+            phone.Dispose();
             Login();
             Assert.Contains("- Front Desk", Do("open MainPage"));
             Assert.Contains("== FrontDesk ==", Do("tap Front Desk"));
             Assert.Contains("Occupancy", Do("open AllotmentForm"));
             var chart = Do("open MarketRevenue");
             Assert.Contains("OTA: 10000000\nTA: 30000000\nDirect: 1000000", chart);
+        }
+
+        [Fact]
+        public async Task DataServices_TakeASecondRequestOnTheSameInstance()
+        {
+            Login();
+            var login = new Service.LoginService();
+            Assert.False((await login.Login("admin", "nope")).success);
+            Assert.True((await login.Login("admin", "admin")).success);
+            var housekeeping = new Service.HouseKeepingDataService();
+            Assert.True((await housekeeping.UpdateStatus(new Model.ChangeRoomStatusDTO { roomId = 3, status = 0, companyId = 10 })).success);
+            Assert.True((await housekeeping.UpdateStatus(new Model.ChangeRoomStatusDTO { roomId = 3, status = 1, companyId = 10 })).success);
+            var bookingId = (await new Service.FrontDeskDataService().GetItemsByComIdAsync(10, 0)).First(o => o.Name == "201").BookingRoomId;
+            var bookings = new Service.BookingDataService();
+            Assert.Equal(840000, (await bookings.GetBookingById(bookingId)).TotalCharge);
+            Assert.True((await bookings.UpdateStatus(new Model.BookingStatusDTO { BookingId = bookingId, CompanyId = 10, Status = 0 })).success);
+            var payments = new Service.BookingPaymentDataService();
+            await payments.GetPaymentTypes(10);
+            Assert.True((await payments.AddPayment(new Model.PaymentDTO { BookingRoomId = bookingId, CompanyId = 10, Amount = 1000, PaymentType1 = 0 })).success);
+            var charges = new Service.ChargeDataService();
+            await charges.GetProducts(10);
+            Assert.True((await charges.PostRoomCharge(new Model.AddRoomChargeDTO { BookingRoomId = bookingId, CompanyId = 10 })).success);
         }
 
         [Fact]

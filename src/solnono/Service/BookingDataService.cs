@@ -21,7 +21,7 @@ namespace solnono.Service
         public async Task<BaseResponse> SaveCharges(ObservableCollection<ServiceChargeDTO> charges)
         {
             var Url = Contants.BaseUrl + "/api/BookingServiceCharge";
-            httpClient.BaseAddress = new Uri(Url);
+            httpClient = new HttpClient { BaseAddress = new Uri(Url) };
             httpClient.DefaultRequestHeaders.Accept.Clear();
             httpClient.DefaultRequestHeaders.Accept.Add(new System.Net.Http.Headers.MediaTypeWithQualityHeaderValue("application/json"));
             HttpContent content = new StringContent(JsonConvert.SerializeObject(charges), System.Text.Encoding.UTF8, "application/json");
@@ -36,7 +36,7 @@ namespace solnono.Service
         public async Task<BaseResponse> UpdateStatus(BookingStatusDTO booking)
         {
             var Url = Contants.BaseUrl + "/api/BookingRoomStatus";
-            httpClient.BaseAddress = new Uri(Url);
+            httpClient = new HttpClient { BaseAddress = new Uri(Url) };
             httpClient.DefaultRequestHeaders.Accept.Clear();
             httpClient.DefaultRequestHeaders.Accept.Add(new System.Net.Http.Headers.MediaTypeWithQualityHeaderValue("application/json"));
             HttpContent content = new StringContent(JsonConvert.SerializeObject(booking), System.Text.Encoding.UTF8, "application/json");
@@ -51,7 +51,7 @@ namespace solnono.Service
         public async Task<BaseResponse> ChangeRoom(ChangeRoomDTO booking)
         {
             var Url = Contants.BaseUrl + "/api/ChangeRoom";
-            httpClient.BaseAddress = new Uri(Url);
+            httpClient = new HttpClient { BaseAddress = new Uri(Url) };
             httpClient.DefaultRequestHeaders.Accept.Clear();
             httpClient.DefaultRequestHeaders.Accept.Add(new System.Net.Http.Headers.MediaTypeWithQualityHeaderValue("application/json"));
             HttpContent content = new StringContent(JsonConvert.SerializeObject(booking), System.Text.Encoding.UTF8, "application/json");
@@ -66,7 +66,7 @@ namespace solnono.Service
         public async Task<BaseResponse> Put(BookingDTO booking)
         {
             var Url = string.Format(Contants.BaseUrl + "/api/BookingRoom?bookingRoomId={0}", booking.bookingId);
-            httpClient.BaseAddress = new Uri(Url);
+            httpClient = new HttpClient { BaseAddress = new Uri(Url) };
             httpClient.DefaultRequestHeaders.Accept.Clear();
             httpClient.DefaultRequestHeaders.Accept.Add(new System.Net.Http.Headers.MediaTypeWithQualityHeaderValue("application/json"));
             HttpContent content = new StringContent(JsonConvert.SerializeObject(booking), System.Text.Encoding.UTF8, "application/json");

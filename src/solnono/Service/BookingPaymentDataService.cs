@@ -21,7 +21,7 @@ namespace solnono.Service
         public async Task<BaseResponse> AddPayment(PaymentDTO payment)
         {
             var Url = string.Format(Contants.BaseUrl + "/api/BookingRoomPayment");
-            httpClient.BaseAddress = new Uri(Url);
+            httpClient = new HttpClient { BaseAddress = new Uri(Url) };
             httpClient.DefaultRequestHeaders.Accept.Clear();
             httpClient.DefaultRequestHeaders.Accept.Add(new System.Net.Http.Headers.MediaTypeWithQualityHeaderValue("application/json"));
             HttpContent content = new StringContent(JsonConvert.SerializeObject(payment), System.Text.Encoding.UTF8, "application/json");
@@ -55,7 +55,7 @@ namespace solnono.Service
         public async Task<BaseResponse> DeletePayment(Guid paymentId, int comId, Guid userId)
         {
             var Url = string.Format(Contants.BaseUrl + "/api/BookingRoomPayment?paymentId={0}&userId={1}&companyId={2}", paymentId.ToString(), userId.ToString(),comId.ToString());
-            httpClient.BaseAddress = new Uri(Url);
+            httpClient = new HttpClient { BaseAddress = new Uri(Url) };
             httpClient.DefaultRequestHeaders.Accept.Clear();
             httpClient.DefaultRequestHeaders.Accept.Add(new System.Net.Http.Headers.MediaTypeWithQualityHeaderValue("application/json"));
             HttpResponseMessage response = await httpClient.DeleteAsync(Url);

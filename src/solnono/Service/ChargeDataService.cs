@@ -21,7 +21,7 @@ namespace solnono.Service
         public async Task<BaseResponse> Put(ServiceChargeDTO charge)
         {
             var Url = string.Format(Contants.BaseUrl + "/api/BookingServiceCharge?chargeId={0}", charge.chargeId);
-            httpClient.BaseAddress = new Uri(Url);
+            httpClient = new HttpClient { BaseAddress = new Uri(Url) };
             httpClient.DefaultRequestHeaders.Accept.Clear();
             httpClient.DefaultRequestHeaders.Accept.Add(new System.Net.Http.Headers.MediaTypeWithQualityHeaderValue("application/json"));
             HttpContent content = new StringContent(JsonConvert.SerializeObject(charge), System.Text.Encoding.UTF8, "application/json");
@@ -36,7 +36,7 @@ namespace solnono.Service
         public async Task<BaseResponse> DeleteRoomCharge(ServiceChargeDTO charge)
         {
             var Url = string.Format(Contants.BaseUrl + "/api/BookingRoomCharge?chargeId={0}&userId={1}&companyId={2}", charge.chargeId.ToString(), charge.userId.ToString(),charge.companyId);
-            httpClient.BaseAddress = new Uri(Url);
+            httpClient = new HttpClient { BaseAddress = new Uri(Url) };
             httpClient.DefaultRequestHeaders.Accept.Clear();
             httpClient.DefaultRequestHeaders.Accept.Add(new System.Net.Http.Headers.MediaTypeWithQualityHeaderValue("application/json"));
             HttpResponseMessage response = await httpClient.DeleteAsync(Url);
@@ -50,7 +50,7 @@ namespace solnono.Service
         public async Task<BaseResponse> PostRoomCharge(AddRoomChargeDTO charge)
         {
             var Url = Contants.BaseUrl + "/api/BookingRoomCharge";
-            httpClient.BaseAddress = new Uri(Url);
+            httpClient = new HttpClient { BaseAddress = new Uri(Url) };
             httpClient.DefaultRequestHeaders.Accept.Clear();
             httpClient.DefaultRequestHeaders.Accept.Add(new System.Net.Http.Headers.MediaTypeWithQualityHeaderValue("application/json"));
             HttpContent content = new StringContent(JsonConvert.SerializeObject(charge), System.Text.Encoding.UTF8, "application/json");
@@ -65,7 +65,7 @@ namespace solnono.Service
         public async Task<BaseResponse> DeleteServiceCharge(ServiceChargeDTO charge)
         {
             var Url = string.Format(Contants.BaseUrl + "/api/BookingServiceCharge?chargeId={0}&userId={1}&companyId={2}", charge.chargeId.ToString(), charge.userId.ToString(),charge.companyId);
-            httpClient.BaseAddress = new Uri(Url);
+            httpClient = new HttpClient { BaseAddress = new Uri(Url) };
             httpClient.DefaultRequestHeaders.Accept.Clear();
             httpClient.DefaultRequestHeaders.Accept.Add(new System.Net.Http.Headers.MediaTypeWithQualityHeaderValue("application/json"));
             HttpResponseMessage response = await httpClient.DeleteAsync(Url);
@@ -79,7 +79,7 @@ namespace solnono.Service
         public async Task<BaseResponse> Update(ServiceChargeDTO charge)
         {
             var Url = String.Format(Contants.BaseUrl + "/api/BookingServiceCharge/{0}", charge.chargeId.ToString());
-            httpClient.BaseAddress = new Uri(Url);
+            httpClient = new HttpClient { BaseAddress = new Uri(Url) };
             httpClient.DefaultRequestHeaders.Accept.Clear();
             httpClient.DefaultRequestHeaders.Accept.Add(new System.Net.Http.Headers.MediaTypeWithQualityHeaderValue("application/json"));
             HttpContent content = new StringContent(JsonConvert.SerializeObject(charge), System.Text.Encoding.UTF8, "application/json");

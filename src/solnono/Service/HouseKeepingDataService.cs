@@ -18,7 +18,7 @@ namespace solnono.Service
         public async Task<BaseResponse> UpdateStatus(ChangeRoomStatusDTO roomStatus)
         {
             var Url = Contants.BaseUrl + "/api/HouseKeeping";
-            httpClient.BaseAddress = new Uri(Url);
+            httpClient = new HttpClient { BaseAddress = new Uri(Url) };
             httpClient.DefaultRequestHeaders.Accept.Clear();
             httpClient.DefaultRequestHeaders.Accept.Add(new System.Net.Http.Headers.MediaTypeWithQualityHeaderValue("application/json"));
             HttpContent content = new StringContent(JsonConvert.SerializeObject(roomStatus), System.Text.Encoding.UTF8, "application/json");

@@ -21,7 +21,7 @@ namespace solnono.Service
             UserDTO user = new UserDTO();
             user.userName = userName;
             user.password = password;
-            httpClient.BaseAddress = new Uri(Url);
+            httpClient = new HttpClient { BaseAddress = new Uri(Url) };
             httpClient.DefaultRequestHeaders.Accept.Clear();
             httpClient.DefaultRequestHeaders.Accept.Add(new System.Net.Http.Headers.MediaTypeWithQualityHeaderValue("application/json"));
             HttpContent content = new StringContent(JsonConvert.SerializeObject(user), System.Text.Encoding.UTF8, "application/json");
