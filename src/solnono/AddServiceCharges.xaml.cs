@@ -71,14 +71,14 @@ namespace solnono
 
 		void UpdateTotal()
         {
-			double OrderToal = 0, total = 0;
+			double qty = 0, total = 0;
             foreach (var item in vm.Charges)
             {
-                OrderToal += item.quantity;
+                qty += item.quantity;
 				total += item.total;
             }
-			if(OrderToal > 0 ) vm.OrderToal = OrderToal.ToString() + " | " + total.ToString("#,##0");
-			else vm.OrderToal = "Chọn dịch vụ cần thêm";
+			if(qty > 0 ) vm.OrderTotal = qty.ToString() + " | " + total.ToString("#,##0");
+			else vm.OrderTotal = "Chọn dịch vụ cần thêm";
         }
 		async void ToolbarItem_Clicked(System.Object sender, System.EventArgs e)
 		{

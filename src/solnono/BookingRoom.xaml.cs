@@ -81,7 +81,7 @@ namespace solnono
                         if (del.success)
                         {
                             this.vm.BookingRoom.Items.Remove((ChargeDTO)charge);
-                            this.vm.RefershCharge();
+                            this.vm.RefreshCharge();
                         }
                         else
                         {
@@ -95,7 +95,7 @@ namespace solnono
                         if (del.success)
                         {
                             this.vm.BookingRoom.Items.Remove((ChargeDTO)charge);
-                            this.vm.RefershCharge();
+                            this.vm.RefreshCharge();
                         }
                         else
                         {

@@ -15,7 +15,7 @@ namespace solnono
         bool beginSearch;
         List<FORoomDTO> CopyItems;
         bool disappear;
-        public bool NeedRefersh { get; set; }
+        public bool NeedRefresh { get; set; }
         public FrontDeskViewModel MyViewModel { get; set; }
         public int CompanyId { get; set; }
         public Guid UserId { get; set; }
@@ -226,7 +226,7 @@ namespace solnono
                         IsEdit = true,
                         IsNew = false,
                     };
-                    NeedRefersh = false;
+                    NeedRefresh = false;
                     MyViewModel.IsRunning = true;
                     brVM.GetBookingRoom();
                     MyViewModel.IsRunning = false;
@@ -249,7 +249,7 @@ namespace solnono
                     MyViewModel.IsRunning = true;
                     brVM.NewBooking();
                     MyViewModel.IsRunning = false;
-                    NeedRefersh = true;
+                    NeedRefresh = true;
                     await Navigation.PushAsync(new BookingRoom(brVM));
                 }
                 else if (action == Resx.AppResources.ChangeRoom)
@@ -345,11 +345,11 @@ namespace solnono
         }
         private async void ContentPage_Appearing(object sender, EventArgs e)
         {
-            if (disappear == false || NeedRefersh == true)
+            if (disappear == false || NeedRefresh == true)
             {
                 await MyViewModel.RefreshItemsAsync(false);
                 beginSearch = false;
-                NeedRefersh = true;
+                NeedRefresh = true;
                 if (!string.IsNullOrEmpty(searchBar.Text))
                 {
                     UpdateSearch(searchBar);

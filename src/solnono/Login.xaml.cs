@@ -53,8 +53,7 @@ namespace solnono
 
             #region "Auto Login"
 
-            string UserNa = Preferences.Get("UserName", string.Empty);
-            vm.UserName = UserNa;
+            vm.UserName = Preferences.Get("UserName", string.Empty);
             LoadSavedPassword(vm);
 
             #endregion
@@ -148,10 +147,10 @@ namespace solnono
             #endregion
         }
 
-        private async void Vm_LoginSuccess(string companyId, string userId, string companyBName, string userName)
+        private async void Vm_LoginSuccess(string companyId, string userId, string companyName, string userName)
         {
             Preferences.Set("CompanyId", companyId);
-            Preferences.Set("CompanyName", companyBName);
+            Preferences.Set("CompanyName", companyName);
             Preferences.Set("UserId", userId);
             Preferences.Set("UserName", userName);
             try
@@ -166,13 +165,11 @@ namespace solnono
             DependencyService.Get<Interface.INotificationService>().TagForNotification();
 
 
-            List<string> lstPassKey = new List<string>();
-
             PermsDataService pDS = new PermsDataService();
 
-            lstPassKey = (await pDS.GetPerms(Guid.Parse(userId))).perms;
+            List<string> perms = (await pDS.GetPerms(Guid.Parse(userId))).perms;
 
-            Navigation.InsertPageBefore(new FrontDesk(lstPassKey), this);
+            Navigation.InsertPageBefore(new FrontDesk(perms), this);
             await Navigation.PopAsync();
         }
     }

@@ -31,7 +31,7 @@ namespace solnono
         public MarketRevenue()
         {
             InitializeComponent();
-            Chart1.Chart = new PieChart { Entries = entries };
+            revenueChart.Chart = new PieChart { Entries = entries };
         }
     }
 }

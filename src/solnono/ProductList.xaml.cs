@@ -42,7 +42,7 @@ namespace solnono
             foreach (var item in vm.Items)
             {
             }
-            vm.OrderToal = Resx.AppResources.SelectProduct;
+            vm.OrderTotal = Resx.AppResources.SelectProduct;
             BindingContext = vm;
 
         }
@@ -112,7 +112,7 @@ namespace solnono
                 qty += item.quantity;
                 total += item.total;
             }
-            vm.OrderToal = qty.ToString() + " | " + total.ToString("#,##0");
+            vm.OrderTotal = qty.ToString() + " | " + total.ToString("#,##0");
 
         }
 

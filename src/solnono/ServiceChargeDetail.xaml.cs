@@ -43,7 +43,7 @@ namespace solnono
                     foundCharge.Rate = MyViewModel.Charge.Price;
                     foundCharge.Total = foundCharge.Quantity * foundCharge.Rate;
                     foundCharge.Comment = MyViewModel.Charge.Comment;
-                    ParentViewModel.RefershCharge();
+                    ParentViewModel.RefreshCharge();
                     await this.Navigation.PopAsync();
                 }
             }   

@@ -343,7 +343,7 @@ namespace solnono.Tests
         public void Vietnamese_MenuAfterChoosingTiengViet()
         {
             phone = new Device(folder);
-            Do("type UserName admin", "type Password admin", "pick ddlRentType Tiếng Việt", "tap Login");
+            Do("type UserName admin", "type Password admin", "pick ddlLanguage Tiếng Việt", "tap Login");
             Assert.Contains("[Sơ đồ đặt phòng] [Công suất phòng] [Doanh thu] [Đăng xuất]", Do("tap More.png"));
             Assert.Contains("[Báo sạch] [Đặt phòng]", Do("tap Cancel", "tap 103"));
         }

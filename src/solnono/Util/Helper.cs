@@ -49,7 +49,7 @@ namespace solnono.Util
         public const string FO_ADD_BOOKING = "fo.addbooking";
         public const string FO_EDIT_BOOKING = "fo.editbooking";
         public const string FO_SEARCH_BOOKING = "fo.searchbooking";
-        public const string F0_CUSTOMER_MANAGEMENT = "fo.crm";
+        public const string FO_CUSTOMER_MANAGEMENT = "fo.crm";
         public const string FO_EXPENSE = "fo.expense";
 
         public const string REPORT_ARRIVAL_LIST = "report.fo.arrivallist";
@@ -58,7 +58,7 @@ namespace solnono.Util
         public const string REPORT_GUEST_IN_HOUSE = "report.fo.guestinhouse";
         public const string REPORT_DAILY_PAYMENT = "report.fo.dailypayment";
         public const string REPORT_DAILY_CHECKOUT_PAYMENT = "report.fo.dailycheckoutpayment";
-        public const string REPORT_CANCELLED_RESSERVATION = "report.fo.cancelreservation";
+        public const string REPORT_CANCELLED_RESERVATION = "report.fo.cancelreservation";
         public const string REPORT_NO_SHOW = "report.fo.noshow";
         public const string REPORT_REVENUE_BY_ROOM_TYPE = "report.revenue.byroomtype";
         public const string REPORT_REVENUE_BY_CUSTOM_ROOM_TYPE = "report.revenue.bycustomroomtype";

@@ -90,7 +90,7 @@ namespace solnono.ViewModel
             return new ChargeDataService().DeleteServiceCharge(charge);
         }
 
-        public void RefershCharge()
+        public void RefreshCharge()
         {
             BookingRoom.OnPropertyChanged(nameof(BookingDTO.TotalCharge));
             BookingRoom.OnPropertyChanged(nameof(BookingDTO.Balance));

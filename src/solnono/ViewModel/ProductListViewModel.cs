@@ -8,11 +8,11 @@ namespace solnono.ViewModel
     public class ProductListViewModel : BaseViewModel
     {
         readonly int companyId;
-        string orderToal;
+        string orderTotal;
 
         public ObservableCollection<ProductDTO> Items { get; } = new ObservableCollection<ProductDTO>();
         public ObservableCollection<ServiceChargeDTO> Charges { get; } = new ObservableCollection<ServiceChargeDTO>();
-        public string OrderToal { get => orderToal; set => SetProperty(ref orderToal, value); }
+        public string OrderTotal { get => orderTotal; set => SetProperty(ref orderTotal, value); }
 
         public ProductListViewModel(int companyId)
         {
