@@ -31,7 +31,6 @@ namespace solnono
 				}
 				else { serv.IsSelected = false; }
 			}
-			var s1 = vm.Charges[0];
 		}
         async void Subtract_Clicked(System.Object sender, System.EventArgs e)
         {

@@ -16,8 +16,7 @@ namespace solnono
         public BookingDiagram()
         {
             InitializeComponent();
-            var lstOptionID = Preferences.Get(nameof(CompanyId), "4");
-            CompanyId = int.Parse(lstOptionID.ToString());
+            CompanyId = int.Parse(Preferences.Get(nameof(CompanyId), "4"));
             UserId = Guid.Parse(Preferences.Get("UserId", Guid.Empty.ToString()));
             myWebView.Source = string.Format(Contants.HostUrl + "/iOS/MyBookingList?userId={0}&comId={1}", UserId.ToString(), CompanyId.ToString());
 

@@ -22,22 +22,20 @@ namespace solnono
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class BookingRoom : ContentPage
     {
-        public solnono.ViewModel.BookingRoomViewModel vm { get; set; }
+        public BookingRoomViewModel vm { get; set; }
         public string lang { get; set; }
         public int comId { get; set; }
         public Guid userId { get; set; }
-        public BookingRoom(solnono.ViewModel.BookingRoomViewModel viewModel)
+        public BookingRoom(BookingRoomViewModel viewModel)
         {
             InitializeComponent();
             lang = Preferences.Get("Lang", String.Empty);
-            var str = Preferences.Get("CompanyId", "4");
-            comId = int.Parse(str.ToString());
+            comId = int.Parse(Preferences.Get("CompanyId", "4"));
             userId = Guid.Parse(Preferences.Get("UserId", Guid.Empty.ToString()));
 
             if (!string.IsNullOrEmpty(lang))
             {
                 CultureInfo.CurrentUICulture = new CultureInfo(lang);
-                var rc = AppResources.ChangeRoom;
             }
             vm = viewModel;
             BindingContext = vm;
@@ -54,7 +52,6 @@ namespace solnono
             if (!string.IsNullOrEmpty(lang))
             {
                 CultureInfo.CurrentUICulture = new CultureInfo(lang);
-                var rc = AppResources.ChangeRoom;
             }
 
             var charge = e.CurrentSelection.FirstOrDefault() as ChargeDTO;
@@ -80,7 +77,7 @@ namespace solnono
 
                         if (del.success)
                         {
-                            this.vm.BookingRoom.Items.Remove((ChargeDTO)charge);
+                            this.vm.BookingRoom.Items.Remove(charge);
                             this.vm.RefreshCharge();
                         }
                         else
@@ -94,7 +91,7 @@ namespace solnono
 
                         if (del.success)
                         {
-                            this.vm.BookingRoom.Items.Remove((ChargeDTO)charge);
+                            this.vm.BookingRoom.Items.Remove(charge);
                             this.vm.RefreshCharge();
                         }
                         else
@@ -147,15 +144,12 @@ namespace solnono
 
         private async void btnMore_Clicked(object sender, EventArgs e)
         {
-            var cancel = AppResources.CheckIn;
-            
             string action = String.Empty;
             if (this.vm.isEdit)
             {
                 if (!string.IsNullOrEmpty(lang))
                 {
                     CultureInfo.CurrentUICulture = new CultureInfo(lang);
-                    var rc = AppResources.ChangeRoom;
                 }
 
                 if(this.vm.BookingRoom.status == 0)
@@ -174,10 +168,7 @@ namespace solnono
             }
             else if(action == AppResources.Payment || action == AppResources.Deposit)
             {
-                double balance = 0;
-                balance = this.vm.BookingRoom.Balance;
-
-                var viewmodel = new BookingRoomPaymentViewModel(balance);
+                var viewmodel = new BookingRoomPaymentViewModel(this.vm.BookingRoom.Balance);
                 viewmodel.BookingRoomId = this.vm.BookingRoomId;
                 foreach (var payment in this.vm.BookingRoom.payments)
                 {

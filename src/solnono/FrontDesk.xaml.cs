@@ -30,12 +30,9 @@ namespace solnono
             if (!string.IsNullOrEmpty(lang))
             {
                 System.Globalization.CultureInfo.CurrentUICulture = new System.Globalization.CultureInfo(lang);
-                var changeRoom = Resx.AppResources.ChangeRoom;
             }
-            var comId = Preferences.Get("CompanyId", "4");
-            CompanyId = int.Parse(comId.ToString());
-            var accountId = Preferences.Get("UserId", Guid.Empty.ToString());
-            UserId = Guid.Parse(accountId);
+            CompanyId = int.Parse(Preferences.Get("CompanyId", "4"));
+            UserId = Guid.Parse(Preferences.Get("UserId", Guid.Empty.ToString()));
             MyViewModel = new FrontDeskViewModel(CompanyId, 0);
             MyViewModel.Cells = GetCells();
             BindingContext = MyViewModel;
@@ -129,7 +126,6 @@ namespace solnono
             if (!string.IsNullOrEmpty(lang))
             {
                 System.Globalization.CultureInfo.CurrentUICulture = new System.Globalization.CultureInfo(lang);
-                var changeRoom = Resx.AppResources.ChangeRoom;
             }
             if (room != null)
             {
@@ -172,7 +168,6 @@ namespace solnono
                 }
                 if (action == Resx.AppResources.PostClean)
                 {
-                    var roomId = room.RoomId;
                     var req = new ChangeRoomStatusDTO
                     {
                         roomId = room.RoomId,
@@ -193,7 +188,6 @@ namespace solnono
                 }
                 if (action == Resx.AppResources.PostDirty)
                 {
-                    var roomId = room.RoomId;
                     var req = new ChangeRoomStatusDTO
                     {
                         roomId = room.RoomId,
@@ -219,10 +213,9 @@ namespace solnono
                         await DisplayAlert("Warning", "Don't have permission!", "OK");
                         return;
                     }
-                    var brId = room.BookingRoomId;
                     var brVM = new BookingRoomViewModel
                     {
-                        BookingRoomId = brId,
+                        BookingRoomId = room.BookingRoomId,
                         IsEdit = true,
                         IsNew = false,
                     };
@@ -259,12 +252,10 @@ namespace solnono
                         await DisplayAlert("Warning", "Don't have permission!", "OK");
                         return;
                     }
-                    var brId = room.BookingRoomId;
-                    var sRoomId = room.RoomId;
                     var crVM = new ChangeRoomViewModel
                     {
-                        BookingRoomId = brId,
-                        SourceRoomId = sRoomId,
+                        BookingRoomId = room.BookingRoomId,
+                        SourceRoomId = room.RoomId,
                         SourceRoomTypeId = room.RoomTypeId,
                         comId = CompanyId
                     };

@@ -81,9 +81,7 @@ namespace solnono
             #endregion
             #endregion
 
-            var Localize_GetTranslatedText = AppResources.ChangeRoom;
             CultureInfo.CurrentUICulture = new CultureInfo("en-US");
-            Localize_GetTranslatedText = AppResources.ChangeRoom;
         }
 
         private async void LoadSavedPassword(LoginViewModel vm)

@@ -26,8 +26,7 @@ namespace solnono
             {
                 if (item.Id == 0)
                 {
-                    List<string> cc = new List<string>();
-                    await Navigation.PushAsync(new FrontDesk(cc));
+                    await Navigation.PushAsync(new FrontDesk(new List<string>()));
                 }
             }
         }

@@ -13,10 +13,8 @@ namespace solnono
         public OccupancyForm()
         {
             InitializeComponent();
-            var comId = Preferences.Get("CompanyId", "4");
-            CompanyId = Int32.Parse(comId.ToString());
-            var userID = Preferences.Get("UserId", Guid.Empty.ToString());
-            UserId = Guid.Parse(userID);
+            CompanyId = Int32.Parse(Preferences.Get("CompanyId", "4"));
+            UserId = Guid.Parse(Preferences.Get("UserId", Guid.Empty.ToString()));
             myWebView.Source = String.Format(Contants.BaseUrl + "/iOS/Cong-suat-phong-new?userId={0}&companyId={1}", UserId.ToString(), CompanyId.ToString());
         }
 

@@ -22,14 +22,11 @@ namespace solnono
         {
             InitializeComponent();
             lang = Xamarin.Essentials.Preferences.Get("Lang", string.Empty);
-            var co = Xamarin.Essentials.Preferences.Get("CompanyId", "4");
-            comId = int.Parse(co.ToString());
-            string productString = Xamarin.Essentials.Preferences.Get("UserId", Guid.Empty.ToString());
-            userId =  Guid.Parse((string)productString);
+            comId = int.Parse(Xamarin.Essentials.Preferences.Get("CompanyId", "4"));
+            userId = Guid.Parse(Xamarin.Essentials.Preferences.Get("UserId", Guid.Empty.ToString()));
             if (!string.IsNullOrEmpty(lang))
             {
                 CultureInfo.CurrentUICulture = new CultureInfo(lang);
-                var languageTest = AppResources.ChangeRoom;
             }
             this.vm = vm;
 			BindingContext = vm;
@@ -40,7 +37,6 @@ namespace solnono
             if (!string.IsNullOrEmpty(lang))
             {
                 CultureInfo.CurrentUICulture = new CultureInfo(lang);
-                var languageTest = AppResources.ChangeRoom;
             }
             var payment = e.CurrentSelection.FirstOrDefault() as PaymentDTO;
             if (payment != null)

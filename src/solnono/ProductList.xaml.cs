@@ -26,22 +26,14 @@ namespace solnono
 
             if (!string.IsNullOrEmpty(lang))
             {
-                System.Globalization.CultureInfo.CurrentUICulture = new System.Globalization.CultureInfo(lang); ;
-                var result = Resx.AppResources.ChangeRoom;
+                System.Globalization.CultureInfo.CurrentUICulture = new System.Globalization.CultureInfo(lang);
             }
             CopyItems = new ObservableCollection<ProductDTO>();
             bookingRoomId = id;
-            var vu = Xamarin.Essentials.Preferences.Get("CompanyId", "4");
-            CompanyId = int.Parse(vu.ToString());
-            var userName = "UserId";
-            var defaultUserId = Guid.Empty;
-            var usreId = Xamarin.Essentials.Preferences.Get(userName, defaultUserId.ToString());
-            userId = Guid.Parse(usreId);
+            CompanyId = int.Parse(Xamarin.Essentials.Preferences.Get("CompanyId", "4"));
+            userId = Guid.Parse(Xamarin.Essentials.Preferences.Get("UserId", Guid.Empty.ToString()));
             vm = new ProductListViewModel(CompanyId);
 
-            foreach (var item in vm.Items)
-            {
-            }
             vm.OrderTotal = Resx.AppResources.SelectProduct;
             BindingContext = vm;
 
@@ -85,7 +77,7 @@ namespace solnono
 
 
             var selectedData = e.Item as ProductDTO;
-            Model.ServiceChargeDTO existCharge = vm.Charges.Where(o => o.productId == selectedData.Id).FirstOrDefault();
+            ServiceChargeDTO existCharge = vm.Charges.Where(o => o.productId == selectedData.Id).FirstOrDefault();
             if (existCharge == null)
             {
                 ServiceChargeDTO srCh = new ServiceChargeDTO();

@@ -14,12 +14,8 @@ namespace solnono
         {
             InitializeComponent();
 
-            var id = Preferences.Get("CompanyId", "4");
-            CompanyId = int.Parse(id.ToString());
-            var userid = "UserId";
-            var id2 = Guid.Empty;
-            var token = Preferences.Get(userid, id2.ToString());
-            UserId = Guid.Parse(token);
+            CompanyId = int.Parse(Preferences.Get("CompanyId", "4"));
+            UserId = Guid.Parse(Preferences.Get("UserId", Guid.Empty.ToString()));
 
             myWebView.Source = string.Format(Contants.BaseUrl + "/iOS/MarketRevenue?userId={0}&companyId={1}", UserId.ToString(), CompanyId.ToString());
         }

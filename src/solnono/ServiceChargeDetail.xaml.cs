@@ -23,10 +23,8 @@ namespace solnono
             if (!string.IsNullOrEmpty(ln)) 
             {
                 CultureInfo.CurrentUICulture = new CultureInfo(ln);
-                var w = AppResources.ChangeRoom;
             }
             MyViewModel = new ChangeDetailViewModel();
-            MyViewModel.Charge = new ServiceChargeDTO();
             MyViewModel.Charge = charge;
             this.BindingContext = MyViewModel.Charge;
         }
