@@ -1,4 +1,5 @@
 using solnono.Model;
+using solnono.Util;
 using solnono.ViewModel;
 using System;
 using System.Collections.Generic;
@@ -208,7 +209,7 @@ namespace solnono
                 }
                 if (action == Resx.AppResources.Detail)
                 {
-                    if (!Perms.Contains("fo.editbooking"))
+                    if (!Perms.Contains(Helper.FO_EDIT_BOOKING))
                     {
                         await DisplayAlert("Warning", "Don't have permission!", "OK");
                         return;
@@ -227,7 +228,7 @@ namespace solnono
                 }
                 else if (action == Resx.AppResources.Booking)
                 {
-                    if (!Perms.Contains("fo.addbooking"))
+                    if (!Perms.Contains(Helper.FO_ADD_BOOKING))
                     {
                         await DisplayAlert("Warning", "Don't have permission!", "OK");
                         return;
@@ -247,7 +248,7 @@ namespace solnono
                 }
                 else if (action == Resx.AppResources.ChangeRoom)
                 {
-                    if (!Perms.Contains("fo.changeroom"))
+                    if (!Perms.Contains(Helper.FO_CHANGE_ROOM))
                     {
                         await DisplayAlert("Warning", "Don't have permission!", "OK");
                         return;
@@ -264,7 +265,7 @@ namespace solnono
                 }
                 else if (action == Resx.AppResources.CheckIn)
                 {
-                    if (!Perms.Contains("fo.checkin"))
+                    if (!Perms.Contains(Helper.FO_CHECK_IN))
                     {
                         await DisplayAlert("Warning", "Don't have permission!", "OK");
                         return;
@@ -286,7 +287,7 @@ namespace solnono
                 }
                 else if (action == Resx.AppResources.UndoCheckIn)
                 {
-                    if (!Perms.Contains("fo.undocheckin"))
+                    if (!Perms.Contains(Helper.FO_UNDO_CHECK_IN))
                     {
                         await DisplayAlert("Warning", "Don't have permission!", "OK");
                         return;
@@ -308,7 +309,7 @@ namespace solnono
                 }
                 else if (action == Resx.AppResources.CancelBooking)
                 {
-                    if (!Perms.Contains("fo.cancelreservation"))
+                    if (!Perms.Contains(Helper.FO_CANCEL_RESERVATION))
                     {
                         await DisplayAlert("Warning", "Don't have permission!", "OK");
                         return;
@@ -385,7 +386,7 @@ namespace solnono
             }
             else if (action == Resx.AppResources.Revenue)
             {
-                if (!Perms.Contains("report.revenue.detail"))
+                if (!Perms.Contains(Helper.REPORT_REVENUE_DETAIL))
                 {
                     await DisplayAlert("Warning", "Don't have permission!", "OK");
                     return;
