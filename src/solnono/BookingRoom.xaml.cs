@@ -201,6 +201,10 @@ namespace solnono
                     {
                         await Navigation.PopToRootAsync();
                     }
+                    else
+                    {
+                        await DisplayAlert("Warning", res.errorMessage, "OK");
+                    }
                 }
             }
             else if (action == AppResources.CheckIn || action == AppResources.UndoCheckIn || action == AppResources.CancelBooking)

@@ -35,6 +35,7 @@ namespace solnono
             CompanyId = int.Parse(Preferences.Get("CompanyId", "4"));
             UserId = Guid.Parse(Preferences.Get("UserId", Guid.Empty.ToString()));
             MyViewModel = new FrontDeskViewModel(CompanyId, 0);
+            MyViewModel.DisplayError += message => DisplayAlert("Error", message, "OK");
             MyViewModel.Cells = GetCells();
             BindingContext = MyViewModel;
             CopyItems = new List<FORoomDTO>();

@@ -38,7 +38,7 @@ namespace solnono.Tests
         {
             var board = Login();
             Assert.Contains("== FrontDesk ==", board);
-            Assert.Contains("(Gold) 102  2 PAX Standard 10/12  -  12/12 Nguyen Van A".Replace("10/12", DateTime.Today.ToString("d/M")).Replace("12/12", DateTime.Today.AddDays(2).ToString("d/M")), board);
+            Assert.Contains($"(Gold) 102  2 PAX Standard {DateTime.Today:d/M}  -  {DateTime.Today.AddDays(2):d/M} Nguyen Van A", board);
             Assert.Contains("(LightGray) 103  Dirty Standard", board);
             Assert.Contains("(IndianRed) 201", board);
             phone.Dispose();
@@ -85,6 +85,16 @@ namespace solnono.Tests
             new Service.HouseKeepingDataService().UpdateStatus(new Model.ChangeRoomStatusDTO { roomId = 3, status = 0, companyId = 10 }).Wait();
             Assert.Contains("(LightGray) 103", phone.Screen());
             Assert.Contains("(LightGreen) 103  Clean", Do("refresh"));
+        }
+
+        [Fact]
+        public async Task ServerDown_IsReportedAsItIs()
+        {
+            Login();
+            phone.Dispose();
+            Assert.Contains(">> Error: Connection refused", Do("refresh"));
+            await Assert.ThrowsAsync<HttpRequestException>(() => new Service.BookingDataService().GetBookingById(Guid.Empty));
+            await Assert.ThrowsAsync<HttpRequestException>(() => new Service.BookingPaymentDataService().GetItemById(Guid.Empty));
         }
 
         [Fact]
@@ -275,7 +285,12 @@ namespace solnono.Tests
             Assert.Contains(">> Warning!: Unable to check out: the balance is not paid", Do("tap More.png", "tap Check Out"));
             Do("tap OK", "tap More.png", "tap Payment", "pick ddlPaymentType Cash", "tap Save");
             Detail("201");
-            Assert.Contains("(LightGray) 201  Dirty Deluxe", Do("tap More.png", "tap Check Out", "refresh"));
+            var booking = new Model.BookingStatusDTO { BookingId = ((BookingRoom)phone.Top).vm.BookingRoomId, CompanyId = 10, Status = 0 };
+            new Service.BookingDataService().UpdateStatus(booking).Wait();
+            Assert.Contains(">> Warning: Booking is not in house", Do("tap More.png", "tap Check Out"));
+            booking.Status = 1;
+            new Service.BookingDataService().UpdateStatus(booking).Wait();
+            Assert.Contains("(LightGray) 201  Dirty Deluxe", Do("tap OK", "tap More.png", "tap Check Out", "refresh"));
         }
 
         [Fact]

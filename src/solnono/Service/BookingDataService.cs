@@ -96,9 +96,9 @@ namespace solnono.Service
                     return item;
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                throw new Exception(ex.Message);
+                throw;
             }
             return null;
         }

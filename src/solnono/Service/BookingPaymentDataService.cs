@@ -45,9 +45,9 @@ namespace solnono.Service
                     return JsonConvert.DeserializeObject<PaymentDTO>(await response.Content.ReadAsStringAsync());
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                throw new Exception(ex.Message);
+                throw;
             }
             return null;
         }

@@ -32,6 +32,7 @@ namespace solnono.Service
             }
             catch (Exception)
             {
+                throw;
             }
             return null;
         }

@@ -1,6 +1,7 @@
 using solnono.Model;
 using solnono.Service;
 using System;
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Threading.Tasks;
 using System.Windows.Input;
@@ -21,6 +22,7 @@ namespace solnono.ViewModel
         public bool IsRefreshing { get => isRefreshing; set => SetProperty(ref isRefreshing, value); }
         public string SearchValue { get => searchValue; set => SetProperty(ref searchValue, value); }
         public ICommand RefreshCommand { get; }
+        public event Action<string> DisplayError;
 
         public FrontDeskViewModel(int companyId, int sortType)
         {
@@ -32,7 +34,15 @@ namespace solnono.ViewModel
         public async Task RefreshItemsAsync(bool isRefreshing)
         {
             IsRunning = !isRefreshing;
-            var items = await new FrontDeskDataService().GetItemsByComIdAsync(companyId, sortType);
+            IEnumerable<FORoomDTO> items = null;
+            try
+            {
+                items = await new FrontDeskDataService().GetItemsByComIdAsync(companyId, sortType);
+            }
+            catch (Exception ex)
+            {
+                DisplayError?.Invoke(ex.Message);
+            }
             if (items != null)
             {
                 Items.Clear();
