@@ -285,11 +285,12 @@ namespace solnono.Tests
             Assert.Contains(">> Warning!: Unable to check out: the balance is not paid", Do("tap More.png", "tap Check Out"));
             Do("tap OK", "tap More.png", "tap Payment", "pick ddlPaymentType Cash", "tap Save");
             Detail("201");
+            var bookings = new Service.BookingDataService();
             var booking = new Model.BookingStatusDTO { BookingId = ((BookingRoom)phone.Top).vm.BookingRoomId, CompanyId = 10, Status = 0 };
-            new Service.BookingDataService().UpdateStatus(booking).Wait();
+            bookings.UpdateStatus(booking).Wait();
             Assert.Contains(">> Warning: Booking is not in house", Do("tap More.png", "tap Check Out"));
             booking.Status = 1;
-            new Service.BookingDataService().UpdateStatus(booking).Wait();
+            bookings.UpdateStatus(booking).Wait();
             Assert.Contains("(LightGray) 201  Dirty Deluxe", Do("tap OK", "tap More.png", "tap Check Out", "refresh"));
         }
 
